@@ -1,0 +1,11 @@
+using System;
+
+namespace App.Text
+{
+class AssemblyInfoAttribute : Attribute
+{
+    public AssemblyInfoAttribute(string str)
+    {
+    }
+}
+}

@@ -1,0 +1,79 @@
+using Interop.UIAutomationCore;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Runtime.ExceptionServices;
+using System.Security;
+
+namespace App.Text
+{
+/// <summary>
+/// Results live in static fields, so each capture overwrites the last and concurrent captures can
+/// mix values.
+/// </summary>
+internal class ElementSnapshot
+{
+     
+    [SecurityCritical, HandleProcessCorruptedStateExceptions]
+    public static void CaptureSnapshot(IUIAutomationElement clickedElement)
+    {
+
+        // Height is bottom minus top, in screen pixels: top 100 and bottom 130 give 30.
+        tagRECT bounding = clickedElement.CurrentBoundingRectangle;
+        int height = bounding.bottom - clickedElement.CurrentBoundingRectangle.top;
+        tagRECT bounding2 = clickedElement.CurrentBoundingRectangle;
+        int right = bounding2.right;
+        tagRECT bounding3 = clickedElement.CurrentBoundingRectangle;
+        int width = right - bounding3.left;
+        // Raw view walker here, unlike the control view used for the hierarchy, so the parent may
+        // be a raw-only element.
+        IUIAutomationElement parent = RecorderState.Automation.RawViewWalker.GetParentElement(clickedElement);
+
+        ElementName = UiElementReader.ReadElementValue(clickedElement, clickedElement.CurrentName);
+        FrameworkId = ElementInspector.GetElementValueText(clickedElement);
+        LocalizedControlType = clickedElement.CurrentLocalizedControlType;
+        ExecutablePath = ElementInspector.GetElementLabel(clickedElement);
+        // Offsets are relative to the parent's rectangle: element left 250 and parent left 200
+        // give 50.
+        int x = clickedElement.CurrentBoundingRectangle.left - parent.CurrentBoundingRectangle.left;
+        OffsetLeft = x.ToString();
+        tagRECT bounding4 = clickedElement.CurrentBoundingRectangle;
+        int top = bounding4.top;
+        tagRECT bounding5 = parent.CurrentBoundingRectangle;
+        int y = top - bounding5.top;
+        OffsetTop = y.ToString();
+        Height = height.ToString();
+        Width = width.ToString();
+        // UI Automation returns BOOL values as int, so the flags are stored as "0" or "1".
+        int currentIsEnabled = clickedElement.CurrentIsEnabled;
+        EnabledFlag = currentIsEnabled.ToString();
+        int currentProcessId = clickedElement.CurrentProcessId;
+        ProcessId = currentProcessId.ToString();
+        NativeWindowHandle = clickedElement.CurrentNativeWindowHandle.ToString();
+        int currentControlType = clickedElement.CurrentControlType;
+        ControlTypeId = currentControlType.ToString();
+        int currentIsContentElement = clickedElement.CurrentIsContentElement;
+        ContentElementFlag = currentIsContentElement.ToString();
+        ControlElementFlag = clickedElement.CurrentIsControlElement.ToString();
+        ClassName = UiElementReader.ReadClassName(clickedElement, clickedElement.CurrentClassName);
+        AutomationId = UiElementReader.ReadAutomationId(clickedElement, clickedElement.CurrentAutomationId);
+    }
+    public static string ElementName;
+    public static string FrameworkId;
+    public static string LocalizedControlType;
+    public static string Height;
+
+    public static string OffsetLeft;
+    public static string OffsetTop;
+    public static string Width;
+    public static string EnabledFlag;
+    public static string ProcessId;
+    public static string NativeWindowHandle;
+    public static string ControlTypeId;
+    public static string ContentElementFlag;
+    public static string ControlElementFlag;
+    public static string ClassName;
+    public static string AutomationId;
+    public static string ExecutablePath;
+
+}
+}
