@@ -63,6 +63,22 @@ namespace VelnoTo
         }
 
         /// <summary>
+        /// Forwards the recorded steps the same way, each one rewritten by RewriteJsonAction.
+        /// </summary>
+        public static void sendEventData()
+        {
+            while (true)
+            {
+                String json;
+                if (RecorderState.EventQueue.TryDequeue(out json))
+                {
+                    RecorderHelpers.SendSpyEvent(RecorderHelpers.RewriteJsonAction(json));
+                }
+                RecorderHelpers.Pause(50);
+            }
+        }
+
+        /// <summary>
         /// Runs once per call; the element tree is walked only while ClickX is 0, so a click
         /// position suppresses the hover capture.
         /// </summary>

@@ -6,7 +6,7 @@ namespace VelnoTo
     /// </summary>
     public class SpyElementProperties
     {
-        public string Name { get; set; }
+        public string name { get; set; }
         public string Text { get; set; }
         public string tagName { get; set; }
         public string logicalname { get; set; }

@@ -199,7 +199,7 @@ namespace App.Text
                 // carried by boundingRectangle.
                 SpyElementProperties spyElementProperties = new SpyElementProperties
                 {
-                    Name = UiElementReader.ReadElementValue(element, element.CurrentName),
+                    name = UiElementReader.ReadElementValue(element, element.CurrentName),
                     Text = ElementInspector.GetElementValueText(element),
                     tagName = element.CurrentLocalizedControlType,
                     logicalname = ElementInspector.GetElementLabel(element),

@@ -33,5 +33,21 @@ namespace App.Text
 
 		[DllImport("user32.dll", CharSet = CharSet.Auto, EntryPoint = "ShowWindow", ExactSpelling = true)]
 		internal static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
+
+		[StructLayout(LayoutKind.Sequential)]
+		internal struct NativePoint
+		{
+			public int X;
+			public int Y;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "WindowFromPoint")]
+		internal static extern IntPtr WindowFromPoint(NativePoint point);
+
+		[DllImport("user32.dll", EntryPoint = "GetAsyncKeyState")]
+		internal static extern short GetAsyncKeyState(int vKey);
+
+		[DllImport("user32.dll", EntryPoint = "GetKeyState")]
+		internal static extern short GetKeyState(int nVirtKey);
 	}
 }

@@ -158,6 +158,29 @@ namespace Interop.UIAutomationCore
         public int y;
     }
 
+    [ComImport, Guid("352FFBA8-0973-437C-A61F-F64CAFD81DF9"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    public interface IUIAutomationCondition
+    {
+    }
+
+    [ComImport, Guid("B32A92B5-BC25-4078-9C08-D7EE95C48E03"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    public interface IUIAutomationCacheRequest
+    {
+    }
+
+    [ComImport, Guid("A543CC6A-F4AE-494B-8239-C814481187A8"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    public interface IUIAutomationTextRange
+    {
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string GetText([In] int maxLength);
+    }
+
+    [ComImport, Guid("59213F4F-7346-49E5-B120-80555987A148"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    public interface IUIAutomationRangeValuePattern
+    {
+        double CurrentValue { get; }
+    }
+
     [TypeIdentifier("944DE083-8FB8-45CF-BCB7-C477ACB2F897", "Interop.UIAutomationCore.WindowInteractionState")]
     public enum WindowInteractionState
     {

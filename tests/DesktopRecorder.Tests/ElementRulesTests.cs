@@ -1,0 +1,91 @@
+using System;
+using App.Text;
+using Interop.UIAutomationCore;
+using Xunit;
+
+namespace DesktopRecorder.Tests
+{
+    /// <summary>
+    /// The rules that spying rests on, over the elements of TestDesktop.json. The UI Automation
+    /// types are embedded interop types, which no other assembly can name, so the calls that take
+    /// them go through reflection.
+    /// </summary>
+    [Collection("Recorder")]
+    public class ElementRulesTests
+    {
+        internal const string ResetPath = "//window[@classname='InvoiceForm[contains(@name,'Invoice[@automationid='InvoiceForm"
+            + "//pane[@classname='Panel[contains(@name,'Lines[@automationid='pnlLines"
+            + "//group[@classname='GroupBox[contains(@name,'Totals"
+            + "//pane[@classname='Panel[contains(@name,'Buttons[@automationid='pnlButtons[position()='0"
+            + "//button1";
+
+        readonly CUIAutomation automation = new CUIAutomation();
+
+        public ElementRulesTests()
+        {
+            typeof(RecorderState).GetField("Automation").SetValue(null, automation);
+            RecorderState.ScrollText = "Invoice";
+        }
+
+        static object Call(Type type, string method, params object[] args)
+        {
+            return type.GetMethod(method).Invoke(null, args);
+        }
+
+        object At(int x, int y)
+        {
+            Type pointType = typeof(CUIAutomation).Assembly.GetType("Interop.UIAutomationCore.tagPOINT");
+            object point = Activator.CreateInstance(pointType);
+            pointType.GetField("x").SetValue(point, x);
+            pointType.GetField("y").SetValue(point, y);
+            return typeof(CUIAutomation).GetMethod("ElementFromPoint").Invoke(automation, new[] { point });
+        }
+
+        [Fact]
+        public void BuildElementPathStartsWithTypeAndIndexAndAddsPredicatesOverFiveLevels()
+        {
+            Assert.Equal(ResetPath, Call(typeof(ElementTextExtractor), "BuildElementPath", At(240, 180)));
+        }
+
+        [Fact]
+        public void GetElementLabelFallsBackFromValueToNameIdClassAndControlType()
+        {
+            Assert.Equal("12.50", Call(typeof(ElementInspector), "GetElementLabel", At(150, 120)));
+            Assert.Equal("Terms", Call(typeof(ElementInspector), "GetElementLabel", At(330, 120)));
+            Assert.Equal("lblNote", Call(typeof(ElementInspector), "GetElementLabel", At(400, 120)));
+            Assert.Equal("Static", Call(typeof(ElementInspector), "GetElementLabel", At(450, 120)));
+            Assert.Equal("50006", Call(typeof(ElementInspector), "GetElementLabel", At(510, 120)));
+        }
+
+        [Fact]
+        public void GetElementValueTextLeavesOutExcludedTypesAndElementsWithoutValue()
+        {
+            Assert.Equal("12.50", Call(typeof(ElementInspector), "GetElementValueText", At(150, 120)));
+            Assert.Null(Call(typeof(ElementInspector), "GetElementValueText", At(330, 120)));
+            Assert.Null(Call(typeof(ElementInspector), "GetElementValueText", At(250, 120)));
+        }
+
+        [Fact]
+        public void CaptureSnapshotMeasuresOffsetsFromTheRawParent()
+        {
+            Call(typeof(ElementSnapshot), "CaptureSnapshot", At(240, 180));
+            Assert.Equal(new[] { "80", "10", "60", "20" },
+                new[] { ElementSnapshot.OffsetLeft, ElementSnapshot.OffsetTop, ElementSnapshot.Width, ElementSnapshot.Height });
+        }
+
+        [Fact]
+        public void CachedPathsGoToPatternNameForATextBoxElseToTypeTextAndAlwaysToControlType()
+        {
+            RecorderState.PatternName = null;
+            Call(typeof(ElementTextExtractor), "CachePrimaryPath", At(240, 180));
+            Assert.Equal(ResetPath, RecorderState.TypeText);
+            Assert.Null(RecorderState.PatternName);
+            Call(typeof(ElementTextExtractor), "CachePrimaryPath", At(250, 120));
+            Assert.Equal("//pane[@classname='#32769[contains(@name,'Desktop"
+                + "//window[@classname='InvoiceForm[contains(@name,'Invoice[@automationid='InvoiceForm//text box0", RecorderState.PatternName);
+            Assert.Equal(ResetPath, RecorderState.TypeText);
+            Call(typeof(ElementTextExtractor), "CacheSecondaryPath", At(240, 180));
+            Assert.Equal(ResetPath, RecorderState.ControlType);
+        }
+    }
+}
