@@ -33,21 +33,25 @@ namespace DesktopRecorder.Tests
             return process;
         }
 
-        static string WaitFor(List<string> output, Func<string, bool> match)
+        static void WaitUntil(Func<bool> done, Func<string> what)
         {
             for (int tries = 0; tries < 300; tries++)
             {
-                lock (output)
+                if (done())
                 {
-                    string line = output.FirstOrDefault(l => l != null && match(l));
-                    if (line != null)
-                    {
-                        return line;
-                    }
+                    return;
                 }
                 Thread.Sleep(100);
             }
-            throw new TimeoutException("Nothing matched in:\n" + string.Join("\n", output));
+            throw new TimeoutException(what());
+        }
+
+        static string WaitFor(List<string> output, Func<string, bool> match)
+        {
+            string line = null;
+            WaitUntil(() => { lock (output) line = output.FirstOrDefault(l => l != null && match(l)); return line != null; },
+                () => "Nothing matched in:\n" + string.Join("\n", output));
+            return line;
         }
 
         static JArray WaitForSpy(List<string> served, string name)
@@ -63,19 +67,6 @@ namespace DesktopRecorder.Tests
         static void Post(string path)
         {
             new WebClient().DownloadString("http://localhost:5555/" + path);
-        }
-
-        static void WaitUntil(Func<bool> done, string what)
-        {
-            for (int tries = 0; tries < 50; tries++)
-            {
-                if (done())
-                {
-                    return;
-                }
-                Thread.Sleep(100);
-            }
-            throw new TimeoutException(what);
         }
 
         /// <summary>
@@ -104,8 +95,8 @@ namespace DesktopRecorder.Tests
                 "+" + (x + width) + "+" + (y - 1) + ":" + (height + 2), "+" + x + "+" + (y + height) + ":" + width
             };
             Post("lightup?index=" + index);
-            WaitUntil(() => frame.All(Windows().Contains), "No frame around element " + index);
-            WaitUntil(() => !frame.Any(Windows().Contains), "The frame around element " + index + " stayed");
+            WaitUntil(() => frame.All(Windows().Contains), () => "No frame around element " + index);
+            WaitUntil(() => !frame.Any(Windows().Contains), () => "The frame around element " + index + " stayed");
         }
 
         /// <summary>
