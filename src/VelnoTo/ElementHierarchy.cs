@@ -148,8 +148,8 @@ namespace VelnoTo
         public static void ThreadForSpy()
         {
             // Foreground thread, so a capture in progress can keep the process alive until it
-            // finishes.
-            Thread SpyThread = new Thread(ElementHierarchy.sendSpyDataPrivte);
+            // finishes. Captures take turns, since each one refills the shared ClickedElements list.
+            Thread SpyThread = new Thread(() => { lock (RecorderState.ClickedElements) ElementHierarchy.sendSpyDataPrivte(); });
             SpyThread.Start();
         }
 

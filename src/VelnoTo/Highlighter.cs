@@ -37,8 +37,9 @@ namespace VelnoTo
                 rect.Width = d[2];
                 rect.Height = d[3];
                 System.Drawing.Color sysdrawingColour = System.Drawing.Color.Red;
-                // An element without a bounding rectangle gets no frame.
-                if (rect != Rect.Empty)
+                // An element without a bounding rectangle, which UI Automation reports as all
+                // zeros, gets no frame.
+                if (rect != new Rect())
                     new BorderOverlay(sysdrawingColour, rect).ShowBorders();
             }
             catch (Exception ex)

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Linq;
+using System.Threading;
 using App.Text;
 using Interop.UIAutomationCore;
 using Xunit;
@@ -86,6 +89,34 @@ namespace DesktopRecorder.Tests
             Assert.Equal(ResetPath, RecorderState.TypeText);
             Call(typeof(ElementTextExtractor), "CacheSecondaryPath", At(240, 180));
             Assert.Equal(ResetPath, RecorderState.ControlType);
+        }
+
+        [Fact]
+        public void AWalkThatFailsBeforeItsFirstLevelClearsTheCachedPathsAndOnlyLogs()
+        {
+            Call(typeof(ElementTextExtractor), "CachePrimaryPath", At(240, 180));
+            Call(typeof(ElementTextExtractor), "CacheSecondaryPath", At(240, 180));
+            RecorderState.IsPaused = true;
+            // Logo reports no control type, so the sibling search throws.
+            Call(typeof(ElementTextExtractor), "CachePrimaryPath", At(570, 120));
+            Call(typeof(ElementTextExtractor), "CacheSecondaryPath", At(570, 120));
+            Assert.Null(RecorderState.TypeText);
+            Assert.Null(RecorderState.ControlType);
+            Assert.True(RecorderState.IsPaused);
+        }
+
+        [Fact]
+        public void TwoHoverCapturesAtOnceLeaveOneWholeHierarchyRootFirst()
+        {
+            typeof(RecorderState).GetField("HoveredElement").SetValue(null, At(240, 180));
+            typeof(RecorderState).GetField("RootElement").SetValue(null, At(105, 105));
+            while (RecorderState.TextQueue.TryDequeue(out _)) { }
+            VelnoTo.ElementHierarchy.ThreadForSpy();
+            VelnoTo.ElementHierarchy.ThreadForSpy();
+            Assert.True(SpinWait.SpinUntil(() => RecorderState.TextQueue.Count == 2, 30000));
+            var clicked = (IEnumerable)typeof(RecorderState).GetField("ClickedElements").GetValue(null);
+            Assert.Equal(new[] { "Desktop", "Invoice", "Lines", "Totals", "Buttons", "Reset" },
+                clicked.Cast<object>().Select(element => element.GetType().GetProperty("CurrentName").GetValue(element)));
         }
     }
 }

@@ -40,11 +40,13 @@ namespace App.Text
         private static void BeginHighlighting(BorderWindow ch)
         {
            ch.Activate();
+           _highlightingBackgroundWindows.Add(ch);
             
         }
         private static void BeginClosing(BorderWindow ch)
         {
             ch.Close();
+            _highlightingBackgroundWindows.Remove(ch);
         }
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]

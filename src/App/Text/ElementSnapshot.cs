@@ -25,8 +25,8 @@ internal class ElementSnapshot
         tagRECT bounding3 = clickedElement.CurrentBoundingRectangle;
         int width = right - bounding3.left;
         // Raw view walker here, unlike the control view used for the hierarchy, so the parent may
-        // be a raw-only element.
-        IUIAutomationElement parent = RecorderState.Automation.RawViewWalker.GetParentElement(clickedElement);
+        // be a raw-only element. The root, which has no parent, measures from itself.
+        IUIAutomationElement parent = RecorderState.Automation.RawViewWalker.GetParentElement(clickedElement) ?? clickedElement;
 
         ElementName = UiElementReader.ReadElementValue(clickedElement, clickedElement.CurrentName);
         FrameworkId = ElementInspector.GetElementValueText(clickedElement);

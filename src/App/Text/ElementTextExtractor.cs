@@ -460,12 +460,14 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
+                RecorderState.TypeText = RecorderState.PatternName = null;
                 Logger.LogError("Error", unex.ToString());
             } catch (System.Runtime.InteropServices.SEHException sehException) {
 
 
                 element = null;
                 xpath = null;
+                RecorderState.TypeText = RecorderState.PatternName = null;
                 Logger.LogError("SehException", sehException.ToString());
 
 
@@ -474,6 +476,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
+                RecorderState.TypeText = RecorderState.PatternName = null;
                 Logger.LogError("COMException", comException.ToString());
 
             } catch (Exception e) {
@@ -481,6 +484,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
+                RecorderState.TypeText = RecorderState.PatternName = null;
                 Logger.LogError("Normal exception", e.ToString());
             }
         }
@@ -664,12 +668,14 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
+                RecorderState.ControlType = null;
                 Logger.LogError("Error", unex.ToString());
             } catch (System.Runtime.InteropServices.SEHException sehException) {
 
 
                 element = null;
                 xpath = null;
+                RecorderState.ControlType = null;
                 Logger.LogError("SehException", sehException.ToString());
 
 
@@ -678,6 +684,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
+                RecorderState.ControlType = null;
                 Logger.LogError("COMException", comException.ToString());
 
             } catch (Exception e) {
@@ -685,6 +692,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
+                RecorderState.ControlType = null;
                 Logger.LogError("Normal exception", e.ToString());
             }
 

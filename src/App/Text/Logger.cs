@@ -12,8 +12,6 @@ namespace App.Text
 		[SecurityCritical]
 		public static void LogError(string source, string message)
 		{
-			// Every logged error also clears the recorder's paused state.
-			RecorderState.IsPaused = false;
 			Console.WriteLine(StringTable.GetString(2549) + source + StringTable.GetString(2572) + message);
 		}
 	}
