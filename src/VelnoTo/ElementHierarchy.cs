@@ -31,14 +31,14 @@ namespace VelnoTo
                 while (true)
                 {
                     // Polls every 50 ms instead of blocking on the queue.
-                    if (!RecorderState.TextQueue.IsEmpty)
+                    if (!RecorderState.SpyQueue.IsEmpty)
                     {
                         String json;
                         // Peeks first and dequeues only after SendQuery returns, so an entry stays
                         // at the head if sending throws.
-                        bool val = RecorderState.TextQueue.TryPeek(out json);
+                        bool val = RecorderState.SpyQueue.TryPeek(out json);
                         RecorderHelpers.SendQuery(json);
-                        RecorderState.TextQueue.TryDequeue(out json);
+                        RecorderState.SpyQueue.TryDequeue(out json);
                     }
                     RecorderHelpers.Pause(50);
                 }
@@ -94,8 +94,8 @@ namespace VelnoTo
                 {
                     idleElement = RecorderState.HoveredElement;
                     var hierarchylevel = 0;
-                    List<IUIAutomationElement> elementList = RecorderState.ClickedElements;
-                    // ClickedElements is shared state and is refilled from scratch on every
+                    List<IUIAutomationElement> elementList = RecorderState.SpiedElements;
+                    // SpiedElements is shared state and is refilled from scratch on every
                     // capture.
                     elementList.Clear();
                     // Walks at most 10 levels upward, element first, so index 0 in the JSON is the
@@ -122,7 +122,7 @@ namespace VelnoTo
                         String jsonString = JsonConvert.SerializeObject(resultJson);
                         Console.WriteLine("SEding Data");
                         // Nothing is queued when HoveredElement is null.
-                        RecorderState.TextQueue.Enqueue(jsonString);
+                        RecorderState.SpyQueue.Enqueue(jsonString);
                     }
                 }
             }
@@ -148,8 +148,8 @@ namespace VelnoTo
         public static void ThreadForSpy()
         {
             // Foreground thread, so a capture in progress can keep the process alive until it
-            // finishes. Captures take turns, since each one refills the shared ClickedElements list.
-            Thread SpyThread = new Thread(() => { lock (RecorderState.ClickedElements) ElementHierarchy.sendSpyDataPrivte(); });
+            // finishes. Captures take turns, since each one refills the shared SpiedElements list.
+            Thread SpyThread = new Thread(() => { lock (RecorderState.SpiedElements) ElementHierarchy.sendSpyDataPrivte(); });
             SpyThread.Start();
         }
 

@@ -27,7 +27,7 @@ namespace DesktopRecorder.Tests
         public ElementRulesTests()
         {
             typeof(RecorderState).GetField("Automation").SetValue(null, automation);
-            RecorderState.ScrollText = "Invoice";
+            RecorderState.WindowTitle = "Invoice";
         }
 
         static object Call(Type type, string method, params object[] args)
@@ -77,18 +77,18 @@ namespace DesktopRecorder.Tests
         }
 
         [Fact]
-        public void CachedPathsGoToPatternNameForATextBoxElseToTypeTextAndAlwaysToControlType()
+        public void CachedPathsGoToPrimaryTextBoxPathForATextBoxElseToPrimaryPathAndAlwaysToSecondaryPath()
         {
-            RecorderState.PatternName = null;
+            RecorderState.PrimaryTextBoxPath = null;
             Call(typeof(ElementTextExtractor), "CachePrimaryPath", At(240, 180));
-            Assert.Equal(ResetPath, RecorderState.TypeText);
-            Assert.Null(RecorderState.PatternName);
+            Assert.Equal(ResetPath, RecorderState.PrimaryPath);
+            Assert.Null(RecorderState.PrimaryTextBoxPath);
             Call(typeof(ElementTextExtractor), "CachePrimaryPath", At(250, 120));
             Assert.Equal("//pane[@classname='#32769[contains(@name,'Desktop"
-                + "//window[@classname='InvoiceForm[contains(@name,'Invoice[@automationid='InvoiceForm//text box0", RecorderState.PatternName);
-            Assert.Equal(ResetPath, RecorderState.TypeText);
+                + "//window[@classname='InvoiceForm[contains(@name,'Invoice[@automationid='InvoiceForm//text box0", RecorderState.PrimaryTextBoxPath);
+            Assert.Equal(ResetPath, RecorderState.PrimaryPath);
             Call(typeof(ElementTextExtractor), "CacheSecondaryPath", At(240, 180));
-            Assert.Equal(ResetPath, RecorderState.ControlType);
+            Assert.Equal(ResetPath, RecorderState.SecondaryPath);
         }
 
         [Fact]
@@ -100,8 +100,8 @@ namespace DesktopRecorder.Tests
             // Logo reports no control type, so the sibling search throws.
             Call(typeof(ElementTextExtractor), "CachePrimaryPath", At(570, 120));
             Call(typeof(ElementTextExtractor), "CacheSecondaryPath", At(570, 120));
-            Assert.Null(RecorderState.TypeText);
-            Assert.Null(RecorderState.ControlType);
+            Assert.Null(RecorderState.PrimaryPath);
+            Assert.Null(RecorderState.SecondaryPath);
             Assert.True(RecorderState.IsPaused);
         }
 
@@ -110,13 +110,13 @@ namespace DesktopRecorder.Tests
         {
             typeof(RecorderState).GetField("HoveredElement").SetValue(null, At(240, 180));
             typeof(RecorderState).GetField("RootElement").SetValue(null, At(105, 105));
-            while (RecorderState.TextQueue.TryDequeue(out _)) { }
+            while (RecorderState.SpyQueue.TryDequeue(out _)) { }
             VelnoTo.ElementHierarchy.ThreadForSpy();
             VelnoTo.ElementHierarchy.ThreadForSpy();
-            Assert.True(SpinWait.SpinUntil(() => RecorderState.TextQueue.Count == 2, 30000));
-            var clicked = (IEnumerable)typeof(RecorderState).GetField("ClickedElements").GetValue(null);
+            Assert.True(SpinWait.SpinUntil(() => RecorderState.SpyQueue.Count == 2, 30000));
+            var spied = (IEnumerable)typeof(RecorderState).GetField("SpiedElements").GetValue(null);
             Assert.Equal(new[] { "Desktop", "Invoice", "Lines", "Totals", "Buttons", "Reset" },
-                clicked.Cast<object>().Select(element => element.GetType().GetProperty("CurrentName").GetValue(element)));
+                spied.Cast<object>().Select(element => element.GetType().GetProperty("CurrentName").GetValue(element)));
         }
     }
 }

@@ -61,9 +61,9 @@ namespace App.Text {
                             popupType = StringTable.GetString(296);
                         }
                     }
-                    // The stored ControlType is used once as the path and then cleared, so the
+                    // The stored SecondaryPath is used once as the path and then cleared, so the
                     // next step does not reuse it.
-                    elementPath = RecorderState.ControlType;
+                    elementPath = RecorderState.SecondaryPath;
                     // A non-empty filter text replaces the recording name as the window title for
                     // this step.
                     if (RecorderState.FilterText != null && RecorderState.FilterText != "") {
@@ -71,7 +71,7 @@ namespace App.Text {
                     } else {
                         windowTitle = RecorderState.RecordingName;
                     }
-                    RecorderState.ControlType = null;
+                    RecorderState.SecondaryPath = null;
 
                 } else if (actionType == StringTable.GetString(303)) {
                     popupType = StringTable.GetString(278);
@@ -87,7 +87,7 @@ namespace App.Text {
                         }
                     }
                     elementPath = ElementTextExtractor.BuildElementPath(element);
-                    RecorderState.PatternName = null;
+                    RecorderState.PrimaryTextBoxPath = null;
                 } else if (actionType == StringTable.GetString(167)) {
                     popupType = StringTable.GetString(278);
                     // The saved source name is consumed and cleared so it applies to one step
@@ -162,7 +162,7 @@ namespace App.Text {
                             }
                         }
                         elementPath = ElementTextExtractor.BuildElementPath(element);
-                        RecorderState.PatternName = null;
+                        RecorderState.PrimaryTextBoxPath = null;
                     } else {
                         popupType = StringTable.GetString(278);
                         var point = new NativeMethods.NativePoint {
@@ -176,12 +176,12 @@ namespace App.Text {
                                 popupType = StringTable.GetString(296);
                             }
                         }
-                        // A stored TypeText is used as the path only when its last segment's tag
+                        // A stored PrimaryPath is used as the path only when its last segment's tag
                         // name matches the element's control type; otherwise the path is rebuilt
                         // from the element.
-                        if (RecorderState.TypeText != null) {
+                        if (RecorderState.PrimaryPath != null) {
 
-                            var name = RecorderState.TypeText;
+                            var name = RecorderState.PrimaryPath;
 
                             // The tag name is taken after the last backslash and before any
                             // bracket, e.g. "a\\button[2]" gives "button".
@@ -193,10 +193,10 @@ namespace App.Text {
                             if (tagName.Equals(element.CurrentLocalizedControlType)) {
                                 Console.WriteLine(StringTable.GetString(427) + tagName + StringTable.GetString(456) +
                                     element.CurrentLocalizedControlType);
-                                elementPath = RecorderState.TypeText;
-                                // Clearing TypeText here makes it apply to one matching step only;
+                                elementPath = RecorderState.PrimaryPath;
+                                // Clearing PrimaryPath here makes it apply to one matching step only;
                                 // on a mismatch it is kept for a later step.
-                                RecorderState.TypeText = null;
+                                RecorderState.PrimaryPath = null;
                             }
                             else {
                                 elementPath = ElementTextExtractor.BuildElementPath(element);
@@ -218,9 +218,9 @@ namespace App.Text {
                     var ls = new List<ElementRecord>();
                     ls.Add(new ElementRecord {
                         name = ElementSnapshot.ElementName,
-                        text = ElementSnapshot.FrameworkId,
+                        text = ElementSnapshot.ValueText,
                         tagName = ElementSnapshot.LocalizedControlType,
-                        logicalname = ElementSnapshot.ExecutablePath,
+                        logicalname = ElementSnapshot.Label,
                         X = ElementSnapshot.OffsetLeft,
                         Y = ElementSnapshot.OffsetTop,
                         height = ElementSnapshot.Height,
@@ -313,8 +313,8 @@ namespace App.Text {
                         text = ElementInspector.GetElementValueText(element),
                         tagName = element.CurrentLocalizedControlType,
                         logicalname = ElementInspector.GetElementLabel(element),
-                        X = RecorderState.ScrollDelta.ToString(),
-                        Y = RecorderState.ScrollOffset.ToString(),
+                        X = RecorderState.CursorX.ToString(),
+                        Y = RecorderState.CursorY.ToString(),
                         height = elementHeight.ToString(),
                         width = elementWidth.ToString(),
                         isEnabled = element.CurrentIsEnabled.ToString(),
@@ -368,16 +368,16 @@ namespace App.Text {
                     value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(490), RecorderState.OffsetY.ToString()));
                     value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(495), RecorderState.OffsetX.ToString()));
                 }
-                value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(500), RecorderState.ScrollOffset.ToString()));
-                value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(519), RecorderState.ScrollDelta.ToString()));
+                value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(500), RecorderState.CursorY.ToString()));
+                value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(519), RecorderState.CursorX.ToString()));
                 // Width and height here are the values computed at the top; for action 167 and
                 // retry counts 2, 3 and 4 they stay 0, so the call receives 0 and 0.
                 value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(538), RecorderHelpers.FetchRemoteText(elementWidth, elementHeight)));
                 value.Property(StringTable.GetString(487)).AddAfterSelf(new JProperty(StringTable.GetString(561), popupType));
-                // RecorderState.TypeText may be null here, and null is not equal to an empty
-                // string, so a null TypeText still adds the path property, possibly with a null
+                // RecorderState.PrimaryPath may be null here, and null is not equal to an empty
+                // string, so a null PrimaryPath still adds the path property, possibly with a null
                 // elementPath.
-                if(RecorderState.TypeText != "") { 
+                if(RecorderState.PrimaryPath != "") { 
                     value.Property(StringTable.GetString(570)).AddAfterSelf(new JProperty(StringTable.GetString(581), elementPath));
                 }
                 var data = (JObject)value[StringTable.GetString(614)];

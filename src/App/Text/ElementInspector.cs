@@ -195,7 +195,7 @@ namespace App.Text
                         text = "true";
                     }
                 }
-                // X and Y here hold recorder scroll state, not element coordinates. Position is
+                // X and Y here hold the cursor position, not element coordinates. Position is
                 // carried by boundingRectangle.
                 SpyElementProperties spyElementProperties = new SpyElementProperties
                 {
@@ -204,8 +204,8 @@ namespace App.Text
                     tagName = element.CurrentLocalizedControlType,
                     logicalname = ElementInspector.GetElementLabel(element),
                     boundingRectangle = element.CurrentBoundingRectangle.ToString(),
-                    X = RecorderState.ScrollDelta.ToString(),
-                    Y = RecorderState.ScrollOffset.ToString(),
+                    X = RecorderState.CursorX.ToString(),
+                    Y = RecorderState.CursorY.ToString(),
                     height = (element.CurrentBoundingRectangle.bottom - element.CurrentBoundingRectangle.top).ToString(),
                     width = (element.CurrentBoundingRectangle.right - element.CurrentBoundingRectangle.left).ToString(),
                     isEnabled = element.CurrentIsEnabled.ToString(),
@@ -234,7 +234,7 @@ namespace App.Text
                     isControlElement = parentElement.CurrentIsControlElement.ToString(),
                     className = parentElement.CurrentClassName,
                     id = parentElement.CurrentAutomationId,
-                    title = RecorderState.ScrollText
+                    title = RecorderState.WindowTitle
                 };
                 spyElementProperties.parent = parentElementProperties;
                 // The object is round-tripped through JObject so that extra keys can be inserted
@@ -243,7 +243,7 @@ namespace App.Text
                 JObject jobject = JsonConvert.DeserializeObject<JObject>(value);
                 // Each AddAfterSelf inserts directly after "name", so these four come out in
                 // reverse order: UI, unscaledY, dpiScaling, document.
-                jobject.Property("name").AddAfterSelf(new JProperty("document", RecorderState.ScrollText));
+                jobject.Property("name").AddAfterSelf(new JProperty("document", RecorderState.WindowTitle));
                 // dpiScaling takes LastY and unscaledY takes LastX. The pairing is kept as written
                 // because consumers read these keys.
                 jobject.Property("name").AddAfterSelf(new JProperty("dpiScaling", RecorderState.LastY.ToString()));
@@ -251,8 +251,8 @@ namespace App.Text
                 jobject.Property("name").AddAfterSelf(new JProperty("UI", ElementTextExtractor.BuildElementPath(element)));
                 // The inserts after "parent" also appear reversed: isSibling, then siblingPosition
                 // (only when present), then ScaledX, then ScaledY.
-                jobject.Property("parent").AddAfterSelf(new JProperty("ScaledY", RecorderState.ScrollOffset.ToString()));
-                jobject.Property("parent").AddAfterSelf(new JProperty("ScaledX", RecorderState.ScrollDelta.ToString()));
+                jobject.Property("parent").AddAfterSelf(new JProperty("ScaledY", RecorderState.CursorY.ToString()));
+                jobject.Property("parent").AddAfterSelf(new JProperty("ScaledX", RecorderState.CursorX.ToString()));
                 // siblingPosition is added only for the first sibling, index 0, and is computed
                 // from the element's width and height.
                 if (siblingIndex == 0)

@@ -29,9 +29,9 @@ internal class ElementSnapshot
         IUIAutomationElement parent = RecorderState.Automation.RawViewWalker.GetParentElement(clickedElement) ?? clickedElement;
 
         ElementName = UiElementReader.ReadElementValue(clickedElement, clickedElement.CurrentName);
-        FrameworkId = ElementInspector.GetElementValueText(clickedElement);
+        ValueText = ElementInspector.GetElementValueText(clickedElement);
         LocalizedControlType = clickedElement.CurrentLocalizedControlType;
-        ExecutablePath = ElementInspector.GetElementLabel(clickedElement);
+        Label = ElementInspector.GetElementLabel(clickedElement);
         // Offsets are relative to the parent's rectangle: element left 250 and parent left 200
         // give 50.
         int x = clickedElement.CurrentBoundingRectangle.left - parent.CurrentBoundingRectangle.left;
@@ -58,7 +58,7 @@ internal class ElementSnapshot
         AutomationId = UiElementReader.ReadAutomationId(clickedElement, clickedElement.CurrentAutomationId);
     }
     public static string ElementName;
-    public static string FrameworkId;
+    public static string ValueText;
     public static string LocalizedControlType;
     public static string Height;
 
@@ -73,7 +73,7 @@ internal class ElementSnapshot
     public static string ControlElementFlag;
     public static string ClassName;
     public static string AutomationId;
-    public static string ExecutablePath;
+    public static string Label;
 
 }
 }

@@ -81,7 +81,7 @@ namespace App.Text {
                             }
                         }
 
-                        // A data item's own name is not used. RecorderState.ScrollText stands in
+                        // A data item's own name is not used. RecorderState.WindowTitle stands in
                         // for it.
                         if (element.CurrentName != null) {
 
@@ -95,7 +95,7 @@ namespace App.Text {
                                 prp = prp + "[contains(@name,'" + element.CurrentName;
                             } else if (element.CurrentLocalizedControlType == "data item") {
                                 if (element.CurrentName.Length > 0) {
-                                    prp = prp + "[contains(@name,'" + RecorderState.ScrollText;
+                                    prp = prp + "[contains(@name,'" + RecorderState.WindowTitle;
                                 }
                             }
                         }
@@ -117,9 +117,9 @@ namespace App.Text {
                         != "data item") {
                                 // The position predicate is added only on the first two levels,
                                 // and only when a parent was found and the name differs from
-                                // ScrollText. Higher levels are located by class, name and id
+                                // WindowTitle. Higher levels are located by class, name and id
                                 // alone.
-                                if ((element.CurrentName != RecorderState.ScrollText)
+                                if ((element.CurrentName != RecorderState.WindowTitle)
                             && tableelement != null) {
                                     if (replistlength == 0 || replistlength == 1) {
                                         prp = prp + "[position()='" + locindex;
@@ -150,7 +150,7 @@ namespace App.Text {
                             &&
                                 element.CurrentName.Length > 0
                                 ) {
-                                        extraprp = extraprp + "[contains(@name,'" + RecorderState.ScrollText;
+                                        extraprp = extraprp + "[contains(@name,'" + RecorderState.WindowTitle;
                                     }
                                 }
                                 int len1 = element.CurrentAutomationId.Length;
@@ -267,7 +267,7 @@ namespace App.Text {
 
         /// <summary>
         /// Same walk as BuildElementPath, but the result goes into shared recorder state instead of
-        /// being returned. Text boxes are stored in PatternName and every other type in TypeText.
+        /// being returned. Text boxes are stored in PrimaryTextBoxPath and every other type in PrimaryPath.
         /// </summary>
         [SecurityCritical]
         [HandleProcessCorruptedStateExceptions]
@@ -321,7 +321,7 @@ namespace App.Text {
                         }
 
                         // Names are used only when non-empty. A data item's name is again replaced
-                        // by RecorderState.ScrollText.
+                        // by RecorderState.WindowTitle.
                         if (element.CurrentName != null && element.CurrentName.Length > 0) {
 
                             if (element.CurrentLocalizedControlType != "document" &&
@@ -331,7 +331,7 @@ namespace App.Text {
                                 !element.CurrentClassName.Contains("RuntimeClass_DirectUI_mshtml_CAccessibleRangeWrapper")) {
                                 prp = prp + "[contains(@name,'" + element.CurrentName;
                             } else if (element.CurrentLocalizedControlType == "data item") {
-                                prp = prp + "[contains(@name,'" + RecorderState.ScrollText;
+                                prp = prp + "[contains(@name,'" + RecorderState.WindowTitle;
                             }
                         }
                         // Unlike BuildElementPath, a null automation id is tolerated here and
@@ -349,7 +349,7 @@ namespace App.Text {
                         if (element != null) {
                             if (element.CurrentLocalizedControlType.ToLower()
                         != "data item") {
-                                if ((element.CurrentName != RecorderState.ScrollText)
+                                if ((element.CurrentName != RecorderState.WindowTitle)
                             && tableelement != null) {
                                     // As in BuildElementPath, positions are recorded only for the
                                     // element and its direct parent.
@@ -380,7 +380,7 @@ namespace App.Text {
                             &&
                                 element.CurrentName.Length > 0
                                 ) {
-                                        extraprp = extraprp + "[contains(@name,'" + RecorderState.ScrollText;
+                                        extraprp = extraprp + "[contains(@name,'" + RecorderState.WindowTitle;
                                     }
                                 }
                                 // Here a null automation id on a first-level data item throws and
@@ -451,23 +451,23 @@ namespace App.Text {
                 // Reads the type of the element originally passed in, not the last ancestor
                 // visited.
                 if (parentin.CurrentLocalizedControlType == "text box") {
-                    RecorderState.PatternName = xpath;
+                    RecorderState.PrimaryTextBoxPath = xpath;
                 } else {
-                    RecorderState.TypeText = xpath;
+                    RecorderState.PrimaryPath = xpath;
                 }
 
             } catch (System.UnauthorizedAccessException unex) {
 
                 element = null;
                 xpath = null;
-                RecorderState.TypeText = RecorderState.PatternName = null;
+                RecorderState.PrimaryPath = RecorderState.PrimaryTextBoxPath = null;
                 Logger.LogError("Error", unex.ToString());
             } catch (System.Runtime.InteropServices.SEHException sehException) {
 
 
                 element = null;
                 xpath = null;
-                RecorderState.TypeText = RecorderState.PatternName = null;
+                RecorderState.PrimaryPath = RecorderState.PrimaryTextBoxPath = null;
                 Logger.LogError("SehException", sehException.ToString());
 
 
@@ -476,7 +476,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
-                RecorderState.TypeText = RecorderState.PatternName = null;
+                RecorderState.PrimaryPath = RecorderState.PrimaryTextBoxPath = null;
                 Logger.LogError("COMException", comException.ToString());
 
             } catch (Exception e) {
@@ -484,7 +484,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
-                RecorderState.TypeText = RecorderState.PatternName = null;
+                RecorderState.PrimaryPath = RecorderState.PrimaryTextBoxPath = null;
                 Logger.LogError("Normal exception", e.ToString());
             }
         }
@@ -492,7 +492,7 @@ namespace App.Text {
 
 
         /// <summary>
-        /// Same walk as CachePrimaryPath, but the result always goes to RecorderState.ControlType,
+        /// Same walk as CachePrimaryPath, but the result always goes to RecorderState.SecondaryPath,
         /// whatever the element's type.
         /// </summary>
         [SecurityCritical]
@@ -551,7 +551,7 @@ namespace App.Text {
                                 ) {
                                 prp = prp + "[contains(@name,'" + element.CurrentName;
                             } else if (element.CurrentLocalizedControlType == "data item") {
-                                prp = prp + "[contains(@name,'" + RecorderState.ScrollText;
+                                prp = prp + "[contains(@name,'" + RecorderState.WindowTitle;
                             }
                         }
                         // A null automation id adds nothing here. Ids that parse as an int are
@@ -569,7 +569,7 @@ namespace App.Text {
                         if (element != null) {
                             if (element.CurrentLocalizedControlType.ToLower()
                         != "data item") {
-                                if ((element.CurrentName != RecorderState.ScrollText)
+                                if ((element.CurrentName != RecorderState.WindowTitle)
                             && tableelement != null) {
                                     // Position predicates are added only for the first two levels.
                                     if (replistlength == 0 || replistlength == 1) {
@@ -598,7 +598,7 @@ namespace App.Text {
                             &&
                                 element.CurrentName.Length > 0
                                 ) {
-                                        extraprp = extraprp + "[contains(@name,'" + RecorderState.ScrollText;
+                                        extraprp = extraprp + "[contains(@name,'" + RecorderState.WindowTitle;
                                     }
                                 }
                                 int len1 = element.CurrentAutomationId.Length;
@@ -632,7 +632,7 @@ namespace App.Text {
 
                     } catch (System.UnauthorizedAccessException unex) {
 
-                        // A level failure ends the walk, and ControlType is then set to null.
+                        // A level failure ends the walk, and SecondaryPath is then set to null.
                         element = null;
                         xpath = null;
                         Logger.LogError("Error", unex.ToString());
@@ -661,21 +661,21 @@ namespace App.Text {
                 }
 
                 // Written even when the walk failed inside the inner try, in which case
-                // ControlType becomes null.
-                RecorderState.ControlType = xpath;
+                // SecondaryPath becomes null.
+                RecorderState.SecondaryPath = xpath;
 
             } catch (System.UnauthorizedAccessException unex) {
 
                 element = null;
                 xpath = null;
-                RecorderState.ControlType = null;
+                RecorderState.SecondaryPath = null;
                 Logger.LogError("Error", unex.ToString());
             } catch (System.Runtime.InteropServices.SEHException sehException) {
 
 
                 element = null;
                 xpath = null;
-                RecorderState.ControlType = null;
+                RecorderState.SecondaryPath = null;
                 Logger.LogError("SehException", sehException.ToString());
 
 
@@ -684,7 +684,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
-                RecorderState.ControlType = null;
+                RecorderState.SecondaryPath = null;
                 Logger.LogError("COMException", comException.ToString());
 
             } catch (Exception e) {
@@ -692,7 +692,7 @@ namespace App.Text {
 
                 element = null;
                 xpath = null;
-                RecorderState.ControlType = null;
+                RecorderState.SecondaryPath = null;
                 Logger.LogError("Normal exception", e.ToString());
             }
 

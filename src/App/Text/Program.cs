@@ -84,9 +84,9 @@ namespace App.Text
 						RecorderState.CursorPoint = pt;
 						RecorderState.HoveredElement = RecorderState.Automation.ElementFromPoint(pt);
 						RecorderState.RootElement = RecorderState.Automation.ElementFromHandle(NativeMethods.WindowFromPoint(new NativeMethods.NativePoint { X = point.X, Y = point.Y }));
-						RecorderState.ScrollText = RecorderState.RootElement.CurrentName;
-						RecorderState.ScrollDelta = point.X;
-						RecorderState.ScrollOffset = point.Y;
+						RecorderState.WindowTitle = RecorderState.RootElement.CurrentName;
+						RecorderState.CursorX = point.X;
+						RecorderState.CursorY = point.Y;
 						ElementHierarchy.ThreadForSpy();
 					}
 					for (int key = 1; key < 256; key++)
@@ -119,15 +119,15 @@ namespace App.Text
 						}
 						else if (isDown && key == (int)Keys.Back)
 						{
-							StringListUtils.RemoveLastItem(RecorderState.ElementNames);
+							StringListUtils.RemoveLastItem(RecorderState.TypedKeys);
 						}
 						else if (isDown && key == (int)Keys.Enter)
 						{
 							if (target != null)
 							{
-								Record(target, StringListUtils.JoinStrings(RecorderState.ElementNames));
+								Record(target, StringListUtils.JoinStrings(RecorderState.TypedKeys));
 							}
-							RecorderState.ElementNames.Clear();
+							RecorderState.TypedKeys.Clear();
 						}
 						else if (isDown)
 						{
@@ -138,7 +138,7 @@ namespace App.Text
 								: (caps ? StringListUtils.MapKeyToValueC(name) : StringListUtils.MapKeyToValueA(name));
 							if (text != "")
 							{
-								RecorderState.ElementNames.Add(text);
+								RecorderState.TypedKeys.Add(text);
 							}
 						}
 					}

@@ -145,7 +145,7 @@ using VelnoTo;
                         // carries on.
                         string[] parts = response.Split('|');
                         int index = int.Parse(parts[1]);
-                        IUIAutomationElement element = RecorderState.ClickedElements.ElementAt(index);
+                        IUIAutomationElement element = RecorderState.SpiedElements.ElementAt(index);
                         Highlighter.Highlight(element);
                     }
                 }

@@ -25,11 +25,11 @@ namespace App.Text
         public static string EventName;
         public static string InputText;
         public static string ClickText;
-        public static string TypeText;
-        public static string ScrollText;
+        public static string PrimaryPath;
+        public static string WindowTitle;
         public static string ValueText;
-        public static string PatternName;
-        public static string ControlType;
+        public static string PrimaryTextBoxPath;
+        public static string SecondaryPath;
         public static string ClassName;
         public static string AutomationId;
         public static int LastProcessId;
@@ -38,8 +38,8 @@ namespace App.Text
         /// </summary>
         public static bool IsRecording;
         public static int ClickCount;
-        public static double ScrollDelta;
-        public static double ScrollOffset;
+        public static double CursorX;
+        public static double CursorY;
         public static IUIAutomationElement SourceElement;
         public static string SourceName;
         public static System.Windows.Point PressPosition;
@@ -53,13 +53,13 @@ namespace App.Text
         /// <summary>
         /// These plain lists and dictionaries have no locking of their own.
         /// </summary>
-        public static List<IUIAutomationElement> ClickedElements = new List<IUIAutomationElement>();
+        public static List<IUIAutomationElement> SpiedElements = new List<IUIAutomationElement>();
         /// <summary>
         /// The value -1 stands for no index yet.
         /// </summary>
         public static int LastIndex = -1;
         public static bool IsPaused = false;
-        public static List<string> ElementNames = new List<string>();
+        public static List<string> TypedKeys = new List<string>();
         public static int ActionCount = 0;
         /// <summary>
         /// The value -1 means no process is set, and then frames are drawn for any process.
@@ -79,7 +79,7 @@ namespace App.Text
         /// locking.
         /// </summary>
         public static ConcurrentQueue<string> EventQueue = new ConcurrentQueue<string>();
-        public static ConcurrentQueue<string> TextQueue = new ConcurrentQueue<string>();
+        public static ConcurrentQueue<string> SpyQueue = new ConcurrentQueue<string>();
         public static IDictionary<IUIAutomationElement, string> ElementTextMap = new Dictionary<IUIAutomationElement, string>();
         public static IDictionary<IUIAutomationElement, string> ElementLabelMap = new Dictionary<IUIAutomationElement, string>();
         public static IDictionary<IUIAutomationElement, string> ElementValueMap = new Dictionary<IUIAutomationElement, string>();

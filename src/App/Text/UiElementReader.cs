@@ -54,7 +54,7 @@ namespace App.Text
 					{
 						return null;
 					}
-					if (StringListUtils.JoinStrings(RecorderState.ElementNames) == element.CurrentName)
+					if (StringListUtils.JoinStrings(RecorderState.TypedKeys) == element.CurrentName)
 					{
 						return null;
 					}
