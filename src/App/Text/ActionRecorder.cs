@@ -102,8 +102,8 @@ namespace App.Text {
                         // These branches probe a fixed screen point from SpyConstants instead of
                         // the element position, since the element bounds were not read.
                         var point = new NativeMethods.NativePoint {
-                            X = SpyConstants.ConfigNumber01,
-                            Y = SpyConstants.ConfigNumber02
+                            X = SpyConstants.PointX,
+                            Y = SpyConstants.PointY
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
                         if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
@@ -117,8 +117,8 @@ namespace App.Text {
                     } else if (RecorderState.RetryCount == 3) {
                         popupType = StringTable.GetString(278);
                         var point = new NativeMethods.NativePoint {
-                            X = SpyConstants.ConfigNumber01,
-                            Y = SpyConstants.ConfigNumber02
+                            X = SpyConstants.PointX,
+                            Y = SpyConstants.PointY
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
                         if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
@@ -132,8 +132,8 @@ namespace App.Text {
                     } else if (RecorderState.RetryCount == 4) {
                         popupType = StringTable.GetString(278);
                         var point = new NativeMethods.NativePoint {
-                            X = SpyConstants.ConfigNumber01,
-                            Y = SpyConstants.ConfigNumber02
+                            X = SpyConstants.PointX,
+                            Y = SpyConstants.PointY
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
                         if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
@@ -264,22 +264,22 @@ namespace App.Text {
 
                     var ls = new List<ElementRecord>();
                     ls.Add(new ElementRecord {
-                        name = SpyConstants.ConfigText01,
-                        text = SpyConstants.ConfigText02,
-                        tagName = SpyConstants.ConfigText03,
-                        logicalname = SpyConstants.ConfigText04,
-                        X = SpyConstants.ConfigText05,
-                        Y = SpyConstants.ConfigText06,
-                        height = SpyConstants.ConfigText07,
-                        width = SpyConstants.ConfigText08,
-                        isEnabled = SpyConstants.ConfigText09,
-                        processId = SpyConstants.ConfigText10,
-                        nativeWindowHandle = SpyConstants.ConfigText11,
-                        controlType = SpyConstants.ConfigText12,
-                        isContentElement = SpyConstants.ConfigText13,
-                        isControlElement = SpyConstants.ConfigText14,
-                        className = SpyConstants.ConfigText15,
-                        id = SpyConstants.ConfigText16,
+                        name = SpyConstants.Name,
+                        text = SpyConstants.Text,
+                        tagName = SpyConstants.TagName,
+                        logicalname = SpyConstants.LogicalName,
+                        X = SpyConstants.X,
+                        Y = SpyConstants.Y,
+                        height = SpyConstants.Height,
+                        width = SpyConstants.Width,
+                        isEnabled = SpyConstants.IsEnabled,
+                        processId = SpyConstants.ProcessId,
+                        nativeWindowHandle = SpyConstants.NativeWindowHandle,
+                        controlType = SpyConstants.ControlType,
+                        isContentElement = SpyConstants.IsContentElement,
+                        isControlElement = SpyConstants.IsControlElement,
+                        className = SpyConstants.ClassName,
+                        id = SpyConstants.Id,
                         title = windowTitle,
 
                         parent = new DesktopRecorderPOC.ParentElementProperties {

@@ -6,23 +6,23 @@ namespace App.Text
     /// </summary>
     internal class SpyConstants
     {
-        public static string ConfigText01;
-        public static string ConfigText02;
-        public static string ConfigText03;
-        public static string ConfigText04;
-        public static string ConfigText05;
-        public static string ConfigText06;
-        public static string ConfigText07;
-        public static string ConfigText08;
-        public static string ConfigText09;
-        public static string ConfigText10;
-        public static string ConfigText11;
-        public static string ConfigText12;
-        public static string ConfigText13;
-        public static string ConfigText14;
-        public static string ConfigText15;
-        public static string ConfigText16;
-        public static int ConfigNumber01;
-        public static int ConfigNumber02;
+        public static string Name;
+        public static string Text;
+        public static string TagName;
+        public static string LogicalName;
+        public static string X;
+        public static string Y;
+        public static string Height;
+        public static string Width;
+        public static string IsEnabled;
+        public static string ProcessId;
+        public static string NativeWindowHandle;
+        public static string ControlType;
+        public static string IsContentElement;
+        public static string IsControlElement;
+        public static string ClassName;
+        public static string Id;
+        public static int PointX;
+        public static int PointY;
     }
 }
