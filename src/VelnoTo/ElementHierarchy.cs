@@ -36,7 +36,7 @@ namespace VelnoTo
                         String json;
                         // Peeks first and dequeues only after SendQuery returns, so an entry stays
                         // at the head if sending throws.
-                        bool val = RecorderState.SpyQueue.TryPeek(out json);
+                        RecorderState.SpyQueue.TryPeek(out json);
                         RecorderHelpers.SendQuery(json);
                         RecorderState.SpyQueue.TryDequeue(out json);
                     }
@@ -46,7 +46,7 @@ namespace VelnoTo
             catch (UnauthorizedAccessException ex)
             {
                 Logger.LogError("Console", ex.ToString());
-                //Unauthorized exception can occur due to elevated access data from lower access level. This is soft error. Ingore this exception.
+                //Unauthorized exception can occur due to elevated access data from lower access level. This is soft error. Ignore this exception.
             }
             catch (SEHException se)
             {
@@ -83,7 +83,7 @@ namespace VelnoTo
         /// position suppresses the hover capture.
         /// </summary>
         [SecurityCritical, HandleProcessCorruptedStateExceptions]
-        private static void sendSpyDataPrivte()
+        private static void captureSpyData()
         {
             try
             {
@@ -129,7 +129,7 @@ namespace VelnoTo
             catch (UnauthorizedAccessException ex)
             {
                 Logger.LogError("Console", ex.ToString());
-                //Unauthorized exception can occur due to elevated access data from lower access level. This is soft error. Ingore this exception.
+                //Unauthorized exception can occur due to elevated access data from lower access level. This is soft error. Ignore this exception.
             }
             catch (SEHException se)
             {
@@ -149,11 +149,11 @@ namespace VelnoTo
         {
             // Foreground thread, so a capture in progress can keep the process alive until it
             // finishes. Captures take turns, since each one refills the shared SpiedElements list.
-            Thread SpyThread = new Thread(() => { lock (RecorderState.SpiedElements) ElementHierarchy.sendSpyDataPrivte(); });
-            SpyThread.Start();
+            Thread spyThread = new Thread(() => { lock (RecorderState.SpiedElements) ElementHierarchy.captureSpyData(); });
+            spyThread.Start();
         }
 
-        public static void sendSpydata()
+        public static void startSpyDataSender()
         {
             Thread pipeThread = new Thread(ElementHierarchy.sendSpyData);
             // Background so the endless forwarding loop does not keep the process from exiting.

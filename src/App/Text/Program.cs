@@ -28,7 +28,7 @@ namespace App.Text
 		static void Start()
 		{
 			RecorderState.Automation = (IUIAutomation)new CUIAutomation();
-			ElementHierarchy.sendSpydata();
+			ElementHierarchy.startSpyDataSender();
 			new Thread(ElementHierarchy.sendEventData) { IsBackground = true }.Start();
 			new Thread(WatchInput) { IsBackground = true }.Start();
 			RecorderHelpers.RunHighlightLoop();
