@@ -27,12 +27,12 @@ namespace App.Text {
             // holds only the levels finished before the error.
             RecorderState.HistoryElements.Clear();
             try {
-                int replistlength = 0;
+                int level = 0;
                 int locindex = 0;
                 // The loop visits at most five levels: the element plus four ancestors. It stops
                 // early when the walker reaches the top and returns null.
-                while (element != null && replistlength < 5) {
-                    Interop.UIAutomationCore.IUIAutomationElement tableelement = null;
+                while (element != null && level < 5) {
+                    Interop.UIAutomationCore.IUIAutomationElement parent = null;
                     // CurrentLocalizedControlType is the control type text in the system's display
                     // language. Every comparison against "data item", "document", "listitem" or
                     // "text box" therefore matches only where those words are the localized names.
@@ -41,20 +41,20 @@ namespace App.Text {
                         // The sibling search runs outside the inner try. A COM or access failure
                         // here lands in the outer catch, which abandons the whole walk instead of
                         // just this level.
-                        tableelement = RecorderState.Automation.ControlViewWalker.GetParentElement(element);
-                        if (tableelement != null) {
+                        parent = RecorderState.Automation.ControlViewWalker.GetParentElement(element);
+                        if (parent != null) {
                             Interop.UIAutomationCore.IUIAutomationCondition newcond = RecorderState.Automation.CreatePropertyCondition(30004, element.CurrentLocalizedControlType);
                             // The child search keeps only children of the parent that share this
                             // element's control type. The index found is therefore counted among
                             // same-type siblings, not among all children.
-                            Interop.UIAutomationCore.IUIAutomationElementArray AllTableElement = tableelement.FindAll(Interop.UIAutomationCore.TreeScope.TreeScope_Children, newcond);
-                            for (int elecount = 0; elecount < AllTableElement.Length; elecount++) {
+                            Interop.UIAutomationCore.IUIAutomationElementArray sameTypeSiblings = parent.FindAll(Interop.UIAutomationCore.TreeScope.TreeScope_Children, newcond);
+                            for (int elecount = 0; elecount < sameTypeSiblings.Length; elecount++) {
                                 // An element is identified among its siblings by its top-left
                                 // corner alone. The first sibling with the same left and top wins,
                                 // and the index is zero-based. For example, the third button in a
                                 // row gives 2.
-                                if (AllTableElement.GetElement(elecount).CurrentBoundingRectangle.left == element.CurrentBoundingRectangle.left &&
-                    AllTableElement.GetElement(elecount).CurrentBoundingRectangle.top == element.CurrentBoundingRectangle.top) {
+                                if (sameTypeSiblings.GetElement(elecount).CurrentBoundingRectangle.left == element.CurrentBoundingRectangle.left &&
+                    sameTypeSiblings.GetElement(elecount).CurrentBoundingRectangle.top == element.CurrentBoundingRectangle.top) {
                                     // When no sibling matches, locindex is not reset. It keeps the
                                     // value from the previous level, or 0 on the first level.
                                     locindex = elecount;
@@ -103,7 +103,6 @@ namespace App.Text {
                         // Automation ids that parse as an int are skipped, so "1001" adds nothing
                         // while "btnOk" adds an automationid predicate. The Length access throws
                         // if the id is null, which ends the walk through the generic catch.
-                        int len = element.CurrentAutomationId.Length;
                         if (element.CurrentAutomationId.Length > 0) {
                             int intvalue;
                             bool result = int.TryParse(element.CurrentAutomationId, out intvalue);
@@ -120,8 +119,8 @@ namespace App.Text {
                                 // WindowTitle. Higher levels are located by class, name and id
                                 // alone.
                                 if ((element.CurrentName != RecorderState.WindowTitle)
-                            && tableelement != null) {
-                                    if (replistlength == 0 || replistlength == 1) {
+                            && parent != null) {
+                                    if (level == 0 || level == 1) {
                                         prp = prp + "[position()='" + locindex;
                                     }
                                 }
@@ -131,7 +130,7 @@ namespace App.Text {
                         // On the first level only a data item uses predicates. Any other type gets
                         // the bare sibling index appended to its type, for example "//button2", so
                         // prp is used only from the second level upward.
-                        if (replistlength == 0) {
+                        if (level == 0) {
                             if (element.CurrentLocalizedControlType == "data item") {
                                 // The data item predicates are rebuilt here with a shorter class
                                 // name exclusion list than the one applied to prp above.
@@ -153,7 +152,6 @@ namespace App.Text {
                                         extraprp = extraprp + "[contains(@name,'" + RecorderState.WindowTitle;
                                     }
                                 }
-                                int len1 = element.CurrentAutomationId.Length;
                                 if (element.CurrentAutomationId.Length > 0) {
                                     int intvalue1;
                                     bool result1 = int.TryParse(element.CurrentAutomationId, out intvalue1);
@@ -167,21 +165,21 @@ namespace App.Text {
                                 // Prepending keeps the order root-to-leaf. For example, a leaf
                                 // data item "//data item[...]" under a list becomes
                                 // "//list[...]//data item[...]" on the next pass.
-                                xpath = "//" + element.CurrentLocalizedControlType + "" + extraprp.Trim() + "" + xpath;
+                                xpath = "//" + element.CurrentLocalizedControlType + extraprp.Trim() + xpath;
 
                             }
-                            else { xpath = "//" + element.CurrentLocalizedControlType + "" + locindex + "" + xpath; }
+                            else { xpath = "//" + element.CurrentLocalizedControlType + locindex + xpath; }
 
                         } else {
                             if (prp == null) {
                                 prp = "";
                             }
-                            xpath = "//" + element.CurrentLocalizedControlType + "" + prp.Trim() + "" + xpath;
+                            xpath = "//" + element.CurrentLocalizedControlType + prp.Trim() + xpath;
                         }
 
                         // The level count and history are updated only after the segment is
                         // prepended. A level that throws is neither counted nor recorded.
-                        replistlength++;
+                        level++;
 
                         RecorderState.HistoryElements.Add(element);
                         // The next pass works on the control-view parent. When the parent is null,
@@ -275,27 +273,27 @@ namespace App.Text {
             string xpath = "";
             RecorderState.HistoryElements.Clear();
             try {
-                int replistlength = 0;
+                int level = 0;
 
                 int locindex = 0;
                 // A reference to the original element is kept because element is replaced by its
                 // parents during the walk. The final choice of target field depends on the
                 // starting element's type.
-                Interop.UIAutomationCore.IUIAutomationElement parentin = element;
-                while (element != null && replistlength < 5) {
-                    Interop.UIAutomationCore.IUIAutomationElement tableelement = null;
+                Interop.UIAutomationCore.IUIAutomationElement startElement = element;
+                while (element != null && level < 5) {
+                    Interop.UIAutomationCore.IUIAutomationElement parent = null;
                     // The sibling index search matches BuildElementPath: same-type children of the
                     // parent, matched by left and top, zero-based, and carried over when nothing
                     // matches.
                     if (element.CurrentLocalizedControlType.ToLower()
                         != "data item") {
-                        tableelement = RecorderState.Automation.ControlViewWalker.GetParentElement(element);
-                        if (tableelement != null) {
+                        parent = RecorderState.Automation.ControlViewWalker.GetParentElement(element);
+                        if (parent != null) {
                             Interop.UIAutomationCore.IUIAutomationCondition newcond = RecorderState.Automation.CreatePropertyCondition(30004, element.CurrentLocalizedControlType);
-                            Interop.UIAutomationCore.IUIAutomationElementArray AllTableElement = tableelement.FindAll(Interop.UIAutomationCore.TreeScope.TreeScope_Children, newcond);
-                            for (int elecount = 0; elecount < AllTableElement.Length; elecount++) {
-                                if (AllTableElement.GetElement(elecount).CurrentBoundingRectangle.left == element.CurrentBoundingRectangle.left &&
-                    AllTableElement.GetElement(elecount).CurrentBoundingRectangle.top == element.CurrentBoundingRectangle.top) {
+                            Interop.UIAutomationCore.IUIAutomationElementArray sameTypeSiblings = parent.FindAll(Interop.UIAutomationCore.TreeScope.TreeScope_Children, newcond);
+                            for (int elecount = 0; elecount < sameTypeSiblings.Length; elecount++) {
+                                if (sameTypeSiblings.GetElement(elecount).CurrentBoundingRectangle.left == element.CurrentBoundingRectangle.left &&
+                    sameTypeSiblings.GetElement(elecount).CurrentBoundingRectangle.top == element.CurrentBoundingRectangle.top) {
                                     locindex = elecount;
                                     break;
                                 }
@@ -309,7 +307,7 @@ namespace App.Text {
                             // Filters the same class name markers as BuildElementPath, with the
                             // length check placed after the marker checks.
                             if (element.CurrentClassName != null
-                            && !element.CurrentClassName.ToString().Contains("SysLink")
+                            && !element.CurrentClassName.Contains("SysLink")
                             && !element.CurrentClassName.Contains("RuntimeClass_DesktopChildSiteBridge")
                             && !element.CurrentClassName.Contains("RuntimeClass_Windows_UI_Input_InputActivationListenerSite")
                             && !element.CurrentClassName.Contains("RuntimeClass_DirectUI_mshtml_CAccessibleRangeWrapper")
@@ -350,10 +348,10 @@ namespace App.Text {
                             if (element.CurrentLocalizedControlType.ToLower()
                         != "data item") {
                                 if ((element.CurrentName != RecorderState.WindowTitle)
-                            && tableelement != null) {
+                            && parent != null) {
                                     // As in BuildElementPath, positions are recorded only for the
                                     // element and its direct parent.
-                                    if (replistlength == 0 || replistlength == 1) {
+                                    if (level == 0 || level == 1) {
                                         prp = prp + "[position()='" + locindex;
                                     }
                                 }
@@ -363,7 +361,7 @@ namespace App.Text {
 
                         // On the first level a non-data-item gets its bare sibling index appended,
                         // and prp is ignored at that level.
-                        if (replistlength == 0) {
+                        if (level == 0) {
                             if (element.CurrentLocalizedControlType == "data item") {
                                 string extraprp = null;
                                 if (element.CurrentClassName != null) {
@@ -385,7 +383,6 @@ namespace App.Text {
                                 }
                                 // Here a null automation id on a first-level data item throws and
                                 // ends with a null path.
-                                int len1 = element.CurrentAutomationId.Length;
                                 if (element.CurrentAutomationId.Length > 0) {
                                     int intvalue1;
                                     bool result1 = int.TryParse(element.CurrentAutomationId, out intvalue1);
@@ -397,19 +394,19 @@ namespace App.Text {
                                     extraprp = "";
                                 }
 
-                                xpath = "//" + element.CurrentLocalizedControlType + "" + extraprp.Trim() + "" + xpath;
-                            } else { xpath = "//" + element.CurrentLocalizedControlType + "" + locindex + "" + xpath; }
+                                xpath = "//" + element.CurrentLocalizedControlType + extraprp.Trim() + xpath;
+                            } else { xpath = "//" + element.CurrentLocalizedControlType + locindex + xpath; }
 
                         } else {
                             if (prp == null) {
                                 prp = "";
                             }
-                            xpath = "//" + element.CurrentLocalizedControlType + "" + prp.Trim() + "" + xpath;
+                            xpath = "//" + element.CurrentLocalizedControlType + prp.Trim() + xpath;
                         }
 
                         // Counted only after the level's segment is written. A failed level does
                         // not advance the count.
-                        replistlength++;
+                        level++;
 
                         RecorderState.HistoryElements.Add(element);
                         // A null parent ends the loop normally and keeps the path built so far.
@@ -450,7 +447,7 @@ namespace App.Text {
 
                 // Reads the type of the element originally passed in, not the last ancestor
                 // visited.
-                if (parentin.CurrentLocalizedControlType == "text box") {
+                if (startElement.CurrentLocalizedControlType == "text box") {
                     RecorderState.PrimaryTextBoxPath = xpath;
                 } else {
                     RecorderState.PrimaryPath = xpath;
@@ -501,24 +498,24 @@ namespace App.Text {
             string xpath = "";
             RecorderState.HistoryElements.Clear();
             try {
-                int replistlength = 0;
+                int level = 0;
 
                 int locindex = 0;
                 // At most five levels: the element plus four ancestors, prepended so the string
                 // reads root-to-leaf.
-                while (element != null && replistlength < 5) {
-                    Interop.UIAutomationCore.IUIAutomationElement tableelement = null;
+                while (element != null && level < 5) {
+                    Interop.UIAutomationCore.IUIAutomationElement parent = null;
                     if (element.CurrentLocalizedControlType.ToLower()
                         != "data item") {
-                        tableelement = RecorderState.Automation.ControlViewWalker.GetParentElement(element);
-                        if (tableelement != null) {
+                        parent = RecorderState.Automation.ControlViewWalker.GetParentElement(element);
+                        if (parent != null) {
                             Interop.UIAutomationCore.IUIAutomationCondition newcond = RecorderState.Automation.CreatePropertyCondition(30004, element.CurrentLocalizedControlType);
-                            Interop.UIAutomationCore.IUIAutomationElementArray AllTableElement = tableelement.FindAll(Interop.UIAutomationCore.TreeScope.TreeScope_Children, newcond);
+                            Interop.UIAutomationCore.IUIAutomationElementArray sameTypeSiblings = parent.FindAll(Interop.UIAutomationCore.TreeScope.TreeScope_Children, newcond);
                             // The index is zero-based among same-type siblings, matched by
                             // top-left corner, and left unchanged when nothing matches.
-                            for (int elecount = 0; elecount < AllTableElement.Length; elecount++) {
-                                if (AllTableElement.GetElement(elecount).CurrentBoundingRectangle.left == element.CurrentBoundingRectangle.left &&
-                    AllTableElement.GetElement(elecount).CurrentBoundingRectangle.top == element.CurrentBoundingRectangle.top) {
+                            for (int elecount = 0; elecount < sameTypeSiblings.Length; elecount++) {
+                                if (sameTypeSiblings.GetElement(elecount).CurrentBoundingRectangle.left == element.CurrentBoundingRectangle.left &&
+                    sameTypeSiblings.GetElement(elecount).CurrentBoundingRectangle.top == element.CurrentBoundingRectangle.top) {
                                     locindex = elecount;
                                     break;
                                 }
@@ -530,7 +527,7 @@ namespace App.Text {
                         string prp = null;
                         if (element.CurrentClassName != null) {
                             if (element.CurrentClassName != null
-                            && !element.CurrentClassName.ToString().Contains("SysLink")
+                            && !element.CurrentClassName.Contains("SysLink")
                             && !element.CurrentClassName.Contains("RuntimeClass_DesktopChildSiteBridge")
                             && !element.CurrentClassName.Contains("RuntimeClass_Windows_UI_Input_InputActivationListenerSite")
                             && !element.CurrentClassName.Contains("RuntimeClass_DirectUI_mshtml_CAccessibleRangeWrapper")
@@ -570,9 +567,9 @@ namespace App.Text {
                             if (element.CurrentLocalizedControlType.ToLower()
                         != "data item") {
                                 if ((element.CurrentName != RecorderState.WindowTitle)
-                            && tableelement != null) {
+                            && parent != null) {
                                     // Position predicates are added only for the first two levels.
-                                    if (replistlength == 0 || replistlength == 1) {
+                                    if (level == 0 || level == 1) {
                                         prp = prp + "[position()='" + locindex;
                                     }
                                 }
@@ -581,7 +578,7 @@ namespace App.Text {
 
                         // The first level again uses predicates only for a data item. Other types
                         // get type plus bare index.
-                        if (replistlength == 0) {
+                        if (level == 0) {
                             if (element.CurrentLocalizedControlType == "data item") {
                                 string extraprp = null;
                                 if (element.CurrentClassName != null) {
@@ -601,7 +598,6 @@ namespace App.Text {
                                         extraprp = extraprp + "[contains(@name,'" + RecorderState.WindowTitle;
                                     }
                                 }
-                                int len1 = element.CurrentAutomationId.Length;
                                 if (element.CurrentAutomationId.Length > 0) {
                                     int intvalue1;
                                     bool result1 = int.TryParse(element.CurrentAutomationId, out intvalue1);
@@ -613,18 +609,18 @@ namespace App.Text {
                                     extraprp = "";
                                 }
 
-                                xpath = "//" + element.CurrentLocalizedControlType + "" + extraprp.Trim() + "" + xpath;
+                                xpath = "//" + element.CurrentLocalizedControlType + extraprp.Trim() + xpath;
 
-                            } else { xpath = "//" + element.CurrentLocalizedControlType + "" + locindex + "" + xpath; }
+                            } else { xpath = "//" + element.CurrentLocalizedControlType + locindex + xpath; }
 
                         } else {
                             if (prp == null) {
                                 prp = "";
                             }
-                            xpath = "//" + element.CurrentLocalizedControlType + "" + prp.Trim() + "" + xpath;
+                            xpath = "//" + element.CurrentLocalizedControlType + prp.Trim() + xpath;
                         }
 
-                        replistlength++;
+                        level++;
 
                         RecorderState.HistoryElements.Add(element);
                         element = RecorderState.Automation.ControlViewWalker.GetParentElement(element);
