@@ -22,14 +22,14 @@ namespace App.Text
 
         {
             /* No padding around the element, the border will be on the element boundaries, not in the extremities of the matched rectangle. */
-            var topBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X-1, boundingRectangle.Y-1, 1, boundingRectangle.Height+2));
+            var leftBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X - _visibleEdgeWidth, boundingRectangle.Y - _visibleEdgeWidth, _visibleEdgeWidth, boundingRectangle.Height + 2 * _visibleEdgeWidth));
             // For a rectangle (10, 20, 100, 50), the windows are (9, 19, 1, 52), (10, 19, 100, 1),
             // (110, 19, 1, 52) and (10, 70, 100, 1).
-            var leftBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X, boundingRectangle.Y-1, boundingRectangle.Width, 1));
-            var rightBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X + boundingRectangle.Width, boundingRectangle.Y-1 , 1, boundingRectangle.Height+2));
-            var bottomBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X, boundingRectangle.Y + boundingRectangle.Height, boundingRectangle.Width, 1));
+            var topBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X, boundingRectangle.Y - _visibleEdgeWidth, boundingRectangle.Width, _visibleEdgeWidth));
+            var rightBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X + boundingRectangle.Width, boundingRectangle.Y - _visibleEdgeWidth, _visibleEdgeWidth, boundingRectangle.Height + 2 * _visibleEdgeWidth));
+            var bottomBackgroundWindow = new BorderWindow(highlightingbordercolor, new System.Windows.Rect(boundingRectangle.X, boundingRectangle.Y + boundingRectangle.Height, boundingRectangle.Width, _visibleEdgeWidth));
             // Show and close both walk this array, so the four windows are handled in this order.
-            _backgroundWindows = new BorderWindow[] { topBackgroundWindow, leftBackgroundWindow, rightBackgroundWindow, bottomBackgroundWindow };
+            _backgroundWindows = new BorderWindow[] { leftBackgroundWindow, topBackgroundWindow, rightBackgroundWindow, bottomBackgroundWindow };
         
         }
         /// <summary>
@@ -54,18 +54,14 @@ namespace App.Text
         internal virtual void ShowBorders()
         {
             // All four windows are activated before the wait, so the frame appears as a whole.
-            List<BorderWindow> allWindows = _backgroundWindows.ToList();
-            Action<BorderWindow> action = new Action<BorderWindow>(BeginHighlighting);
-            allWindows.ForEach(action);
+            _backgroundWindows.ToList().ForEach(BeginHighlighting);
             
             // This blocks the calling thread for the full second the frame stays visible.
             System.Threading.Thread.Sleep(1000);
             
-            List<BorderWindow> allWindows1 = _backgroundWindows.ToList();
-            Action<BorderWindow> action1 = new Action<BorderWindow>(BeginClosing);
             // Each window is closed after the wait, so one overlay is visible for about one
             // second.
-            allWindows1.ForEach(action1);
+            _backgroundWindows.ToList().ForEach(BeginClosing);
         }
         public static void HideAll()
         {
