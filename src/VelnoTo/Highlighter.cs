@@ -9,7 +9,6 @@ namespace VelnoTo
 {
     public class Highlighter
     {
-        private static Rect r = new Rect();
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         [SecurityCritical]
         public static void Highlight(IUIAutomationElement element)
@@ -36,13 +35,12 @@ namespace VelnoTo
                 rect.Y = d[1];
                 rect.Width = d[2];
                 rect.Height = d[3];
-                System.Drawing.Color sysdrawingColour = System.Drawing.Color.Red;
                 // An element without a bounding rectangle, which UI Automation reports as all
                 // zeros, gets no frame.
                 if (rect != new Rect())
-                    new BorderOverlay(sysdrawingColour, rect).ShowBorders();
+                    new BorderOverlay(System.Drawing.Color.Red, rect).ShowBorders();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

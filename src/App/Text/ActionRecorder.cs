@@ -55,7 +55,7 @@ namespace App.Text {
                     // The window under the element's top-left corner is looked up; when its
                     // control type matches, the step is marked with the alternate popup value.
                     var popupWindowHandle = NativeMethods.WindowFromPoint(point);
-                    if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
+                    if (popupWindowHandle != IntPtr.Zero) {
                         var popupElement = RecorderState.Automation.ElementFromHandle(popupWindowHandle);
                         if (popupElement.CurrentLocalizedControlType.ToLower().Equals(StringTable.GetString(287))) {
                             popupType = StringTable.GetString(296);
@@ -80,7 +80,7 @@ namespace App.Text {
                         Y = element.CurrentBoundingRectangle.top
                     };
                     var popupWindowHandle = NativeMethods.WindowFromPoint(point);
-                    if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
+                    if (popupWindowHandle != IntPtr.Zero) {
                         var popupElement = RecorderState.Automation.ElementFromHandle(popupWindowHandle);
                         if (popupElement.CurrentLocalizedControlType.ToLower().Equals(StringTable.GetString(348))) {
                             popupType = StringTable.GetString(296);
@@ -106,7 +106,7 @@ namespace App.Text {
                             Y = SpyConstants.PointY
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
-                        if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
+                        if (popupWindowHandle != IntPtr.Zero) {
                             var popupElement = RecorderState.Automation.ElementFromHandle(popupWindowHandle);
                             if (popupElement.CurrentLocalizedControlType.ToLower().Equals(StringTable.GetString(367))) {
                                 popupType = StringTable.GetString(296);
@@ -121,7 +121,7 @@ namespace App.Text {
                             Y = SpyConstants.PointY
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
-                        if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
+                        if (popupWindowHandle != IntPtr.Zero) {
                             var popupElement = RecorderState.Automation.ElementFromHandle(popupWindowHandle);
                             if (popupElement.CurrentLocalizedControlType.ToLower().Equals(StringTable.GetString(380))) {
                                 popupType = StringTable.GetString(296);
@@ -136,7 +136,7 @@ namespace App.Text {
                             Y = SpyConstants.PointY
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
-                        if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
+                        if (popupWindowHandle != IntPtr.Zero) {
                             var popupElement = RecorderState.Automation.ElementFromHandle(popupWindowHandle);
                             if (popupElement.CurrentLocalizedControlType.ToLower().Equals(StringTable.GetString(399))) {
                                 popupType = StringTable.GetString(296);
@@ -153,7 +153,7 @@ namespace App.Text {
                             Y = element.CurrentBoundingRectangle.top
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
-                        if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
+                        if (popupWindowHandle != IntPtr.Zero) {
                             var popupElement = RecorderState.Automation.ElementFromHandle(popupWindowHandle);
                             // This compares the element's own control type with the window found
                             // at its corner, not a fixed type name.
@@ -170,7 +170,7 @@ namespace App.Text {
                             Y = element.CurrentBoundingRectangle.top
                         };
                         var popupWindowHandle = NativeMethods.WindowFromPoint(point);
-                        if (popupWindowHandle != null && popupWindowHandle != IntPtr.Zero) {
+                        if (popupWindowHandle != IntPtr.Zero) {
                             var popupElement = RecorderState.Automation.ElementFromHandle(popupWindowHandle);
                             if (element.CurrentControlType == popupElement.CurrentControlType) {
                                 popupType = StringTable.GetString(296);
@@ -187,8 +187,7 @@ namespace App.Text {
                             // bracket, e.g. "a\\button[2]" gives "button".
                             var tagNameArray = name.Split('\\');
                             var tagName = tagNameArray[tagNameArray.Length - 1];
-                            var _array1 = tagName.Split('[');
-                            tagName = _array1[0].Trim();
+                            tagName = tagName.Split('[')[0].Trim();
 
                             if (tagName.Equals(element.CurrentLocalizedControlType)) {
                                 Console.WriteLine(StringTable.GetString(427) + tagName + StringTable.GetString(456) +
@@ -381,10 +380,9 @@ namespace App.Text {
                     value.Property(StringTable.GetString(570)).AddAfterSelf(new JProperty(StringTable.GetString(581), elementPath));
                 }
                 var data = (JObject)value[StringTable.GetString(614)];
-                JObject o = (JObject)value;
                 // The second object is added as a sibling after the element record inside the
                 // arguments array, so the array holds two entries in the sent message.
-                o.AddAfterSelf(new JObject(
+                value.AddAfterSelf(new JObject(
                     new JProperty(StringTable.GetString(627), StringTable.GetString(636)),
                     new JProperty(StringTable.GetString(649), stepData)));
 
@@ -392,7 +390,7 @@ namespace App.Text {
 
                 // The pending popup request is queued once; IsCapturing stays true afterwards, so
                 // later steps skip it until something else resets the flag.
-                if (RecorderState.PendingText != null && RecorderState.IsCapturing != true) {
+                if (RecorderState.PendingText != null && !RecorderState.IsCapturing) {
                     RecorderHelpers.EnqueuePopupRequest(RecorderState.PendingText);
                     RecorderState.IsCapturing = true;
                 }

@@ -18,24 +18,24 @@ namespace App.Text
         [HandleProcessCorruptedStateExceptions]
         public static string GetElementValueText(IUIAutomationElement element)
         {
-            string CurrentValue;
+            string value;
 
             try
             {
                 // 10018 is the UI Automation id of the LegacyIAccessible pattern. The dynamic cast
                 // yields null when the element does not support it.
-                IUIAutomationLegacyIAccessiblePattern IUIAutomationLegacyIAccessiblePattern = (dynamic)element.GetCurrentPattern(10018);
+                IUIAutomationLegacyIAccessiblePattern legacyPattern = (dynamic)element.GetCurrentPattern(10018);
                 // Links, list items, data items, list views and graphics never report a value
                 // here. The check uses the localized type name, so it only matches where the UI
                 // language gives these English names.
-                if (IUIAutomationLegacyIAccessiblePattern != null && element.CurrentLocalizedControlType.ToLower() != "link" && element.CurrentLocalizedControlType.ToLower() != "listitem" && element.CurrentLocalizedControlType.ToLower() != "dataitem" && element.CurrentLocalizedControlType.ToLower() != "listview" && element.CurrentLocalizedControlType.ToLower() != "graphic")
+                if (legacyPattern != null && element.CurrentLocalizedControlType.ToLower() != "link" && element.CurrentLocalizedControlType.ToLower() != "listitem" && element.CurrentLocalizedControlType.ToLower() != "dataitem" && element.CurrentLocalizedControlType.ToLower() != "listview" && element.CurrentLocalizedControlType.ToLower() != "graphic")
                 {
-                    CurrentValue = IUIAutomationLegacyIAccessiblePattern.CurrentValue;
+                    value = legacyPattern.CurrentValue;
                     // An empty value counts as no value, so the method returns null rather than an
                     // empty string.
-                    if (CurrentValue != "" && CurrentValue != null)
+                    if (value != "" && value != null)
                     {
-                        return CurrentValue;
+                        return value;
                     }
                 }
             }
@@ -77,14 +77,14 @@ namespace App.Text
             // the numeric control type id. Blank or whitespace-only strings are skipped.
             try
             {
-                IUIAutomationLegacyIAccessiblePattern IUIAutomationLegacyIAccessiblePattern = (dynamic)element.GetCurrentPattern(10018);
-                if (IUIAutomationLegacyIAccessiblePattern != null && element.CurrentLocalizedControlType.ToLower() != "link" && element.CurrentLocalizedControlType.ToLower() != "listitem" && element.CurrentLocalizedControlType.ToLower() != "dataitem" && element.CurrentLocalizedControlType.ToLower() != "listview" && element.CurrentLocalizedControlType.ToLower() != "graphic")
+                IUIAutomationLegacyIAccessiblePattern legacyPattern = (dynamic)element.GetCurrentPattern(10018);
+                if (legacyPattern != null && element.CurrentLocalizedControlType.ToLower() != "link" && element.CurrentLocalizedControlType.ToLower() != "listitem" && element.CurrentLocalizedControlType.ToLower() != "dataitem" && element.CurrentLocalizedControlType.ToLower() != "listview" && element.CurrentLocalizedControlType.ToLower() != "graphic")
                 {
                     // A throwing value getter falls back to the name chain. An empty value leaves
                     // this block and reaches the same chain below.
                     try
                     {
-                        text = IUIAutomationLegacyIAccessiblePattern.CurrentValue;
+                        text = legacyPattern.CurrentValue;
                         if (text != "" && text != null)
                         {
                             return text;
@@ -172,27 +172,27 @@ namespace App.Text
         [HandleProcessCorruptedStateExceptions]
         public static string BuildSpyElementJson(IUIAutomationElement element, IUIAutomationElement parentElement, int siblingIndex)
         {
-            string text = null;
+            string isSibling = null;
             try
             {
                 // isSibling defaults to "false". It stays so when no window is at the point or
                 // that window's root element has a different control type.
-                text = "false";
+                isSibling = "false";
                 NativeMethods.NativePoint point = new NativeMethods.NativePoint
                 {
                     X = element.CurrentBoundingRectangle.left,
                     Y = element.CurrentBoundingRectangle.top
                 };
                 // The test point is the element's top-left corner, in screen coordinates.
-                IntPtr intPtr = NativeMethods.WindowFromPoint(point);
-                if (intPtr != IntPtr.Zero)
+                IntPtr windowHandle = NativeMethods.WindowFromPoint(point);
+                if (windowHandle != IntPtr.Zero)
                 {
-                    IUIAutomationElement IUIAutomationElement = RecorderState.Automation.ElementFromHandle(intPtr);
+                    IUIAutomationElement windowElement = RecorderState.Automation.ElementFromHandle(windowHandle);
                     // This compares the element with the root element of the window that owns the
                     // point, not with the element under the point.
-                    if (element.CurrentControlType == IUIAutomationElement.CurrentControlType)
+                    if (element.CurrentControlType == windowElement.CurrentControlType)
                     {
-                        text = "true";
+                        isSibling = "true";
                     }
                 }
                 // X and Y here hold the cursor position, not element coordinates. Position is
@@ -259,13 +259,12 @@ namespace App.Text
                 {
                     jobject.Property("parent").AddAfterSelf(new JProperty("siblingPosition", RecorderHelpers.FetchRemoteText(element.CurrentBoundingRectangle.right - element.CurrentBoundingRectangle.left, element.CurrentBoundingRectangle.bottom - element.CurrentBoundingRectangle.top)));
                 }
-                jobject.Property("parent").AddAfterSelf(new JProperty("isSibling", text));
-                JObject jobject2 = (JObject)jobject["parent"];
+                jobject.Property("parent").AddAfterSelf(new JProperty("isSibling", isSibling));
                 // The output is compact single-line JSON. It is also written to the console before
                 // being returned.
-                string text2 = JsonConvert.SerializeObject(jobject, Newtonsoft.Json.Formatting.None);
-                Console.WriteLine(text2);
-                return text2;
+                string json = JsonConvert.SerializeObject(jobject, Newtonsoft.Json.Formatting.None);
+                Console.WriteLine(json);
+                return json;
             }
             catch (UnauthorizedAccessException ex)
             {

@@ -18,12 +18,8 @@ internal class ElementSnapshot
     {
 
         // Height is bottom minus top, in screen pixels: top 100 and bottom 130 give 30.
-        tagRECT bounding = clickedElement.CurrentBoundingRectangle;
-        int height = bounding.bottom - clickedElement.CurrentBoundingRectangle.top;
-        tagRECT bounding2 = clickedElement.CurrentBoundingRectangle;
-        int right = bounding2.right;
-        tagRECT bounding3 = clickedElement.CurrentBoundingRectangle;
-        int width = right - bounding3.left;
+        int height = clickedElement.CurrentBoundingRectangle.bottom - clickedElement.CurrentBoundingRectangle.top;
+        int width = clickedElement.CurrentBoundingRectangle.right - clickedElement.CurrentBoundingRectangle.left;
         // Raw view walker here, unlike the control view used for the hierarchy, so the parent may
         // be a raw-only element. The root, which has no parent, measures from itself.
         IUIAutomationElement parent = RecorderState.Automation.RawViewWalker.GetParentElement(clickedElement) ?? clickedElement;
@@ -34,25 +30,16 @@ internal class ElementSnapshot
         Label = ElementInspector.GetElementLabel(clickedElement);
         // Offsets are relative to the parent's rectangle: element left 250 and parent left 200
         // give 50.
-        int x = clickedElement.CurrentBoundingRectangle.left - parent.CurrentBoundingRectangle.left;
-        OffsetLeft = x.ToString();
-        tagRECT bounding4 = clickedElement.CurrentBoundingRectangle;
-        int top = bounding4.top;
-        tagRECT bounding5 = parent.CurrentBoundingRectangle;
-        int y = top - bounding5.top;
-        OffsetTop = y.ToString();
+        OffsetLeft = (clickedElement.CurrentBoundingRectangle.left - parent.CurrentBoundingRectangle.left).ToString();
+        OffsetTop = (clickedElement.CurrentBoundingRectangle.top - parent.CurrentBoundingRectangle.top).ToString();
         Height = height.ToString();
         Width = width.ToString();
         // UI Automation returns BOOL values as int, so the flags are stored as "0" or "1".
-        int currentIsEnabled = clickedElement.CurrentIsEnabled;
-        EnabledFlag = currentIsEnabled.ToString();
-        int currentProcessId = clickedElement.CurrentProcessId;
-        ProcessId = currentProcessId.ToString();
+        EnabledFlag = clickedElement.CurrentIsEnabled.ToString();
+        ProcessId = clickedElement.CurrentProcessId.ToString();
         NativeWindowHandle = clickedElement.CurrentNativeWindowHandle.ToString();
-        int currentControlType = clickedElement.CurrentControlType;
-        ControlTypeId = currentControlType.ToString();
-        int currentIsContentElement = clickedElement.CurrentIsContentElement;
-        ContentElementFlag = currentIsContentElement.ToString();
+        ControlTypeId = clickedElement.CurrentControlType.ToString();
+        ContentElementFlag = clickedElement.CurrentIsContentElement.ToString();
         ControlElementFlag = clickedElement.CurrentIsControlElement.ToString();
         ClassName = UiElementReader.ReadClassName(clickedElement, clickedElement.CurrentClassName);
         AutomationId = UiElementReader.ReadAutomationId(clickedElement, clickedElement.CurrentAutomationId);

@@ -53,7 +53,7 @@ using VelnoTo;
             {
                 // The type is URL-escaped, so values containing '&', '=' or spaces reach the
                 // service as one parameter.
-                string response = webClient.DownloadString("http://localhost:5555/flushpayload?type=" + Uri.EscapeDataString(type));
+                webClient.DownloadString("http://localhost:5555/flushpayload?type=" + Uri.EscapeDataString(type));
             }
             catch (Exception exception)
             {
@@ -184,7 +184,7 @@ using VelnoTo;
             try
             {
                 // Same request as SendSpyEvent but without clearing the root element.
-                string response = client.DownloadString("http://localhost:5555/flushpayload?type=" + Uri.EscapeDataString(type));
+                client.DownloadString("http://localhost:5555/flushpayload?type=" + Uri.EscapeDataString(type));
             }
             catch (Exception exception)
             {
@@ -357,7 +357,6 @@ using VelnoTo;
                 // As above, duplicateIndex ends up before isDuplicated because both are inserted
                 // directly after "parent".
                 element.Property("parent").AddAfterSelf(new Newtonsoft.Json.Linq.JProperty("duplicateIndex", ""));
-                var parent = (Newtonsoft.Json.Linq.JObject)element["parent"];
                 element.AddAfterSelf(new Newtonsoft.Json.Linq.JObject(
                     new Newtonsoft.Json.Linq.JProperty("label", "pattern"),
                     new Newtonsoft.Json.Linq.JProperty("value", pattern)));

@@ -18,12 +18,12 @@ namespace App.Text
         /// </summary>
         public static string JoinStrings(List<string> list)
         {
-            string Concatstr = string.Empty;
+            string joined = string.Empty;
             foreach (string s in list)
             {
-                Concatstr += s;
+                joined += s;
             }
-            return Concatstr;
+            return joined;
         }
 
         /// <summary>

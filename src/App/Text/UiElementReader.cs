@@ -46,8 +46,7 @@ namespace App.Text
 					IUIAutomationRangeValuePattern rangeValuePattern = (dynamic)element.GetCurrentPattern(10003);
 					if (rangeValuePattern != null)
 					{
-						double rangeValue = rangeValuePattern.CurrentValue;
-						elementValue = rangeValue.ToString();
+						elementValue = rangeValuePattern.CurrentValue.ToString();
 					}
 					// A value equal to the element's name adds nothing, so null is returned.
 					if (elementValue == element.CurrentName)
